@@ -1,0 +1,7 @@
+namespace Renlaza.Agent.Update.Client.Installer.Infrastructure
+{
+    public interface IConfigurationSettings
+    {
+        T Get<T>(string key);
+    }
+}
