@@ -3,6 +3,7 @@ using MediatR;
 using Microsoft.Extensions.Logging;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Renlaza.Agent.Update.Client.Installer.Commands
@@ -33,7 +34,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
         }
 
         [ExcludeFromCodeCoverage]
-        public class Handler : IAsyncRequestHandler<Request, Response>
+        public class Handler : IRequestHandler<Request, Response>
         {
             private readonly ILogger Logger;
 
@@ -44,7 +45,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
                 RestClient = restClient;
                 Logger = logger;
             }
-            public async Task<Response> Handle(Request message)
+            public async Task<Response> Handle(Request message, CancellationToken cancellationToken)
             {
 
                 string endPoint = $"api/Installer?version={message.Version}&installerIdentifier={message.InstallerIdentifier}";

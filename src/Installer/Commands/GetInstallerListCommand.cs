@@ -2,6 +2,7 @@ using Renlaza.Agent.Update.Client.Installer.RestClient;
 using MediatR;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Renlaza.Agent.Update.Client.Installer.Commands
@@ -34,7 +35,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
             #endregion
         }
 
-        public class Handler : IAsyncRequestHandler<Request, List<Response>>
+        public class Handler : IRequestHandler<Request, List<Response>>
         {
             private readonly IRestClient RestClient;
 
@@ -42,7 +43,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
             {
                 RestClient = restClient;
             }
-            public async Task<List<Response>> Handle(Request message)
+            public async Task<List<Response>> Handle(Request message, CancellationToken cancellationToken)
             {
                 return await RestClient.GetAsync<List<Response>>($"api/Installer/list?productVersion={message.ProductVersion}&applicationCode={message.ApplicationCode}&installerIdentifier={message.InstallerIdentifier}");
             }

@@ -2,6 +2,7 @@ using Renlaza.Agent.Update.Client.Installer.RestClient;
 using MediatR;
 using Microsoft.Extensions.Logging;
 using System.Diagnostics.CodeAnalysis;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Renlaza.Agent.Update.Client.Installer.Commands
@@ -34,7 +35,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
             #endregion
         }
 
-        public class Handler : IAsyncRequestHandler<Request, Response>
+        public class Handler : IRequestHandler<Request, Response>
         {
             private readonly ILogger Logger;
 
@@ -45,7 +46,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Commands
                 RestClient = restClient;
                 Logger = logger;
             }
-            public async Task<Response> Handle(Request message)
+            public async Task<Response> Handle(Request message, CancellationToken cancellationToken)
             {
                 var endpoint = $"api/Installer/latest?productVersion={message.ProductVersion}&applicationCode={message.ApplicationCode}&installerIdentifier={message.InstallerIdentifier}";
                 Logger.LogInformation("About to request on url {BaseUrl}{Path}", RestClient.GetBaseUrl(), endpoint);

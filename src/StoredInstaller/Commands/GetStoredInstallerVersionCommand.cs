@@ -1,5 +1,6 @@
 using Renlaza.Agent.Update.Client.StoredInstaller.Repositories;
 using MediatR;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Renlaza.Agent.Update.Client.StoredInstaller.Commands
@@ -28,7 +29,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Commands
 
             #endregion
         }
-        public class Handler : IAsyncRequestHandler<Request, Response>
+        public class Handler : IRequestHandler<Request, Response>
         {
             private readonly IStoredInstallersRepository StoredInstallersRepository;
 
@@ -37,7 +38,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Commands
                 StoredInstallersRepository = storedInstallersRepository;
             }
 
-            public async Task<Response> Handle(Request message)
+            public async Task<Response> Handle(Request message, CancellationToken cancellationToken)
             {
                 return await StoredInstallersRepository.GetStoredInstaller(message.InstallerIdentifier);
             }

@@ -1,6 +1,7 @@
 using Renlaza.Agent.Update.Client.StoredInstaller.Repositories;
 using MediatR;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Models =  Renlaza.Agent.Update.Client.StoredInstaller.Models;
 
@@ -50,7 +51,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Commands
             #endregion
         }
 
-        public class Handler : IAsyncRequestHandler<Request, Response>
+        public class Handler : IRequestHandler<Request, Response>
         {
             private readonly IStoredInstallersRepository StoredInstallersRepository;
 
@@ -59,7 +60,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Commands
                 StoredInstallersRepository = storedInstallersRepository;
             }
 
-            public async Task<Response> Handle(Request message)
+            public async Task<Response> Handle(Request message, CancellationToken cancellationToken)
             {
                 return new Response() { Success = await StoredInstallersRepository.UpdateStoredInstaller(message) };
             }
