@@ -20,7 +20,7 @@ namespace Renlaza.Agent.Update.Client.Tests
             client.AddInstaller("agent", "1.9.0", "agent-1.9.0.msi", "agent 1.9.0");
             client.AddInstaller("service", "2.0.0", "service-2.0.0.msi", "service 2.0.0");
             var parameters = new Dictionary<string, string> { ["ApplicationCode"] = "1", ["ApplicationVersion"] = "1.0.0", ["InstallerList"] = "agent,service" };
-            const string Rows = "SELECT installer_identifier, file_name, version, modification_date FROM AAU_INSTALLER ORDER BY id";
+            const string Rows = "SELECT installer_identifier, file_name, version, CAST(modification_date AS TEXT) FROM AAU_INSTALLER ORDER BY id";
             string Stored(string identifier) => File.ReadAllText(Path.Combine(client.Folder, "storage", "AgentUpdate", identifier));
             DateTime Written(string identifier) => File.GetLastWriteTimeUtc(Path.Combine(client.Folder, "storage", "AgentUpdate", identifier));
 
@@ -44,7 +44,6 @@ namespace Renlaza.Agent.Update.Client.Tests
 
             Assert.Equal(("agent 1.10.0", "service 2.0.0"), (Stored("agent"), Stored("service")));
             Assert.StartsWith("agent|agent-1.10.0.msi|1.10.0|", last[0]);
-            Assert.NotEqual(first[0], last[0]);
             Assert.Equal(first[1], last[1]);
         }
     }

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Renlaza.Agent.Update.Client.Installer.Commands;
 using Renlaza.Agent.Update.Client.Installer.RestClient;
 using Renlaza.Agent.Update.Client.StoredInstaller;
-using Renlaza.Update.Client.Tasks;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -17,38 +16,34 @@ namespace Renlaza.Agent.Update.Client.Tests
     /// </summary>
     public class InstallerTests
     {
-        private static async Task<(TestClient Client, DownloadAgentBaseTask Task)> StartAsync()
+        private static async Task<TestClient> StartAsync()
         {
             var client = await TestClient.StartAsync();
             client.AddInstaller("agent", "1.9.0", "agent-1.9.0.msi", "old");
             client.AddInstaller("agent", "1.10.0", "agent-1.10.0.msi", "new");
-            var task = new DownloadAgentBaseTask();
-            task.Build(client.Configuration);
-            return (client, task);
+            return client;
         }
 
         [Fact]
         public async Task LatestVersionFromServerIsTheHighestOneAndAnUnknownInstallerFails()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
-            var storageManager = task.Services.GetRequiredService<IStorageManager>();
+            await using var client = await StartAsync();
+            var storageManager = client.Services.GetRequiredService<IStorageManager>();
 
             var latest = await storageManager.GetLatestVersionFromServer("agent", 1, "1.0.0");
 
             Assert.Equal(("agent-1.10.0.msi", "agent", "1.10.0"), (latest.FileName, latest.Identifier, latest.Version));
             Assert.DoesNotContain("/", client.Url.Replace("http://", ""));
-            Assert.Equal(client.Url + "/", task.Services.GetRequiredService<IRestClient>().GetBaseUrl());
+            Assert.Equal(client.Url + "/", client.Services.GetRequiredService<IRestClient>().GetBaseUrl());
             await Assert.ThrowsAsync<HttpRequestException>(() => storageManager.GetLatestVersionFromServer("unknown", 1, "1.0.0"));
         }
 
         [Fact]
         public async Task DownloadGivesTheServersBytesAndFileName()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
+            await using var client = await StartAsync();
 
-            var download = await task.Services.GetRequiredService<IStorageManager>().DownloadLatestVersionFromServer("agent", "1.9.0");
+            var download = await client.Services.GetRequiredService<IStorageManager>().DownloadLatestVersionFromServer("agent", "1.9.0");
 
             Assert.True(download.Success);
             Assert.Equal("agent-1.9.0.msi", download.FileName);
@@ -58,10 +53,9 @@ namespace Renlaza.Agent.Update.Client.Tests
         [Fact]
         public async Task ListGivesEachVersionOfTheInstaller()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
+            await using var client = await StartAsync();
 
-            var list = await task.Services.GetRequiredService<IMediator>().Send(new GetInstallerListCommand.Request { ApplicationCode = 1, InstallerIdentifier = "agent", ProductVersion = "1.0.0" });
+            var list = await client.Services.GetRequiredService<IMediator>().Send(new GetInstallerListCommand.Request { ApplicationCode = 1, InstallerIdentifier = "agent", ProductVersion = "1.0.0" });
 
             Assert.Equal(["1.9.0", "1.10.0"], list.Select(installer => installer.Version));
             Assert.Equal(["agent-1.9.0.msi", "agent-1.10.0.msi"], list.Select(installer => installer.FileName));

@@ -16,22 +16,13 @@ namespace Renlaza.Agent.Update.Client.Tests
     /// </summary>
     public class StoredInstallerTests
     {
-        private static async Task<(TestClient Client, DownloadAgentBaseTask Task)> StartAsync()
-        {
-            var client = await TestClient.StartAsync();
-            var task = new DownloadAgentBaseTask();
-            task.Build(client.Configuration);
-            return (client, task);
-        }
-
         [X64Fact]
         public async Task StoredVersionIsFoundWhateverTheCaseAndNullWhenNoneIsStored()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
+            await using var client = await TestClient.StartAsync();
             client.CreateDatabase();
             client.Query("INSERT INTO AAU_INSTALLER (installer_identifier, file_name, version, modification_date) VALUES ('Agent', 'agent.msi', '1.2.0', '2026-01-01 00:00:00')");
-            var storageManager = task.Services.GetRequiredService<IStorageManager>();
+            var storageManager = client.Services.GetRequiredService<IStorageManager>();
 
             var stored = await storageManager.GetLatestVersionFromStorage("AGENT");
 
@@ -42,27 +33,25 @@ namespace Renlaza.Agent.Update.Client.Tests
         [X64Fact]
         public async Task RecordAddsANewInstallerAndUpdatesAKnownOne()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
+            await using var client = await TestClient.StartAsync();
             client.CreateDatabase();
-            var mediator = task.Services.GetRequiredService<IMediator>();
+            var mediator = client.Services.GetRequiredService<IMediator>();
 
             var added = await mediator.Send(new UpdateStoredInstallerCommand.Request { InstallerIdentifier = "agent", FileName = "agent-1.msi", Version = "1.0.0" });
-            var addedDate = client.Query("SELECT modification_date FROM AAU_INSTALLER");
+            var addedDate = client.Query("SELECT CAST(modification_date AS TEXT) FROM AAU_INSTALLER");
             var updated = await mediator.Send(new UpdateStoredInstallerCommand.Request { InstallerIdentifier = "AGENT", FileName = "agent-2.msi", Version = "2.0.0" });
 
             Assert.True(added.Success && updated.Success);
             Assert.Equal(["agent|agent-2.msi|2.0.0"], client.Query("SELECT installer_identifier, file_name, version FROM AAU_INSTALLER"));
-            Assert.NotEqual(addedDate, client.Query("SELECT modification_date FROM AAU_INSTALLER"));
+            Assert.NotEqual(addedDate, client.Query("SELECT CAST(modification_date AS TEXT) FROM AAU_INSTALLER"));
         }
 
         [X64Fact]
         public async Task RecordWithoutTheTableAnswersNoSuccess()
         {
-            var (client, task) = await StartAsync();
-            await using var _ = client;
+            await using var client = await TestClient.StartAsync();
 
-            var response = await task.Services.GetRequiredService<IMediator>().Send(new UpdateStoredInstallerCommand.Request { InstallerIdentifier = "agent", FileName = "agent.msi", Version = "1.0.0" });
+            var response = await client.Services.GetRequiredService<IMediator>().Send(new UpdateStoredInstallerCommand.Request { InstallerIdentifier = "agent", FileName = "agent.msi", Version = "1.0.0" });
 
             Assert.False(response.Success);
         }

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Renlaza.Agent.Update.WebApi;
+using Renlaza.Update.Client.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -37,6 +38,19 @@ namespace Renlaza.Agent.Update.Client.Tests
             ["Common:AgentDownloadStorageConfiguration"] = Path.Combine(Folder, "storage"),
             ["Common:ConnectionString"] = $"Data Source={Path.Combine(Folder, "agentupdate.db")}",
         }).Build();
+
+        /// <summary>
+        /// The container of a task built on this configuration, as the task host builds it.
+        /// </summary>
+        public IServiceProvider Services
+        {
+            get
+            {
+                var task = new DownloadAgentBaseTask();
+                task.Build(Configuration);
+                return task.Services;
+            }
+        }
 
         public void AddInstaller(string identifier, string version, string fileName, string content)
         {
