@@ -35,10 +35,10 @@ namespace Renlaza.Agent.Update.WebApi
             });
             app.MapGet("api/Installer", (string version, string installerIdentifier) =>
             {
-                var file = Directory.Exists(Path.Combine(folder, installerIdentifier, version))
-                    ? Directory.GetFiles(Path.Combine(folder, installerIdentifier, version)).FirstOrDefault()
-                    : null;
-                return file == null ? Results.NotFound() : Results.File(file, "application/octet-stream", Path.GetFileName(file));
+                var installer = List(folder, installerIdentifier).FirstOrDefault(installer => installer.Version == version);
+                return installer == null
+                    ? Results.NotFound()
+                    : Results.File(Path.Combine(folder, installerIdentifier, version, installer.FileName), "application/octet-stream", installer.FileName);
             });
             return app;
         }

@@ -28,13 +28,14 @@ namespace Renlaza.Agent.Update.Client.Tests
         public async Task LatestVersionFromServerIsTheHighestOneAndAnUnknownInstallerFails()
         {
             await using var client = await StartAsync();
-            var storageManager = client.Services.GetRequiredService<IStorageManager>();
+            var services = client.Services;
+            var storageManager = services.GetRequiredService<IStorageManager>();
 
             var latest = await storageManager.GetLatestVersionFromServer("agent", 1, "1.0.0");
 
             Assert.Equal(("agent-1.10.0.msi", "agent", "1.10.0"), (latest.FileName, latest.Identifier, latest.Version));
             Assert.DoesNotContain("/", client.Url.Replace("http://", ""));
-            Assert.Equal(client.Url + "/", client.Services.GetRequiredService<IRestClient>().GetBaseUrl());
+            Assert.Equal(client.Url + "/", services.GetRequiredService<IRestClient>().GetBaseUrl());
             await Assert.ThrowsAsync<HttpRequestException>(() => storageManager.GetLatestVersionFromServer("unknown", 1, "1.0.0"));
         }
 
