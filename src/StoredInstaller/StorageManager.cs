@@ -38,9 +38,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller
                 Version = version,
             };
 
-            var result = await Mediator!.Send(request);
-
-            return result;
+            return await Mediator.Send(request);
         }
 
         public async Task<GetLatestVersionCommand.Response> GetLatestVersionFromServer(string installerIdentifier, int applicationCode, string productVersion)
@@ -52,9 +50,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller
                 ProductVersion = productVersion,
             };
 
-            var result = await Mediator!.Send(request);
-
-            return result;
+            return await Mediator.Send(request);
         }
 
         public async Task<GetStoredInstallerVersionCommand.Response> GetLatestVersionFromStorage(string installerIdentifier)
@@ -64,25 +60,23 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller
                 InstallerIdentifier = installerIdentifier,
             };
 
-            var result = await Mediator!.Send(request);
-
-            return result;
+            return await Mediator.Send(request);
         }
 
         public async Task UpdateLatestVersionInStorage(GetLatestVersionCommand.Response latestServerVersion, GetStoredInstallerVersionCommand.Response storedVersion)
         {
             if (latestServerVersion != null && (storedVersion == null || storedVersion.Version != latestServerVersion.Version))
             {
-                var donwloadResponse = await DownloadLatestVersionFromServer(latestServerVersion.Identifier, latestServerVersion.Version!);
+                var downloadResponse = await DownloadLatestVersionFromServer(latestServerVersion.Identifier, latestServerVersion.Version!);
 
-                if (donwloadResponse != null && donwloadResponse.Success)
+                if (downloadResponse != null && downloadResponse.Success)
                 {
                     string tempName = "TEMP_" + latestServerVersion.Identifier;
                     string pathName = "AgentUpdate/" + tempName;
                     Logger.LogDebug("About to update installer to storage");
                     using (Stream fileStream = StorageProvider.OpenFile(pathName, FileAccess.Write))
                     {
-                        donwloadResponse.Installer!.CopyTo(fileStream);
+                        downloadResponse.Installer.CopyTo(fileStream);
                     }
                     if (storedVersion != null)
                     {
