@@ -1,6 +1,4 @@
-using Renlaza.Agent.Update.Client.Installer.Commands;
 using Renlaza.Agent.Update.Client.StoredInstaller;
-using Renlaza.Agent.Update.Client.StoredInstaller.Commands;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
 using System.Collections.Generic;
@@ -12,7 +10,7 @@ namespace Renlaza.Agent.Update.Client.Tasks
         #region Private
         private readonly ILogger Logger;
         private readonly IStorageManager StorageManager;
-        private int Application;
+        private int ApplicationCode;
         private List<string>? InstallerList;
         private string? ProductVersion;
         #endregion
@@ -29,7 +27,7 @@ namespace Renlaza.Agent.Update.Client.Tasks
         public void Init(List<string> installerList, int applicationCode, string productVersion)
         {
             InstallerList = installerList;
-            Application = applicationCode;
+            ApplicationCode = applicationCode;
             ProductVersion = productVersion;
         }
         public async Task Run()
@@ -38,20 +36,18 @@ namespace Renlaza.Agent.Update.Client.Tasks
             {
                 Logger.LogInformation("About to check installer for identifier {Identifier}", installerIdentifier);
                 //Get latest version from web service
-                GetLatestVersionCommand.Response? latestServerVersion = null;
-                latestServerVersion = await StorageManager.GetLatestVersionFromServer(installerIdentifier, Application, ProductVersion!);
+                var latestServerVersion = await StorageManager.GetLatestVersionFromServer(installerIdentifier, ApplicationCode, ProductVersion!);
 
                 Logger.LogInformation("Latest version: {@LatestServerVersion}", latestServerVersion);
 
                 //Get latest version from database
 
-                GetStoredInstallerVersionCommand.Response? storedVersion = null;
-                storedVersion = await StorageManager.GetLatestVersionFromStorage(installerIdentifier);
+                var storedVersion = await StorageManager.GetLatestVersionFromStorage(installerIdentifier);
                 Logger.LogInformation("Installed version: {@StoredVersion}", storedVersion);
 
 
                 //Update if the server version is new
-                await StorageManager.UpdateLatestVersionInStorage(latestServerVersion!, storedVersion!);
+                await StorageManager.UpdateLatestVersionInStorage(latestServerVersion, storedVersion);
             }
         }
         #endregion
