@@ -58,8 +58,7 @@ namespace Renlaza.Agent.Update.Client.Installer.Infrastructure
 
             var fileStream = await response.Content.ReadAsStreamAsync();
 
-            GetInstallerCommand.Response responseBody = new() { FileName = fileName, Installer = fileStream, Success = true };
-            return responseBody;
+            return new GetInstallerCommand.Response { FileName = fileName, Installer = fileStream, Success = true };
         }
 
         public string GetBaseUrl()

@@ -1,3 +1,4 @@
+using Renlaza.Agent.Update.Client.Installer.Commands;
 using Renlaza.Agent.Update.Client.Installer.Infrastructure;
 using Renlaza.Agent.Update.Client.Installer.RestClient;
 using Renlaza.Agent.Update.Client.StoredInstaller.Repositories;
@@ -6,7 +7,6 @@ using Renlaza.Common.Infrastructure;
 using Renlaza.Extensions.MediatR;
 using Microsoft.Extensions.DependencyInjection;
 using System.Data.Entity.Infrastructure;
-using System.Reflection;
 
 namespace Renlaza.Agent.Update.Client.StoredInstaller.Infraestructure
 {
@@ -21,7 +21,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Infraestructure
                 .AddScoped<IStoredInstallersRepository, StoredInstallersRepository>()
                 .AddScoped<IRestClient, RestClient>();
 
-            services.AddMediatR(Assembly.GetAssembly(typeof(Agent.Update.Client.Installer.Commands.GetInstallerCommand))!);
+            services.AddMediatR(typeof(GetInstallerCommand).Assembly);
             services.AddScoped<IStorageManager, StorageManager>();
 
             services.AddScoped<IExecutionTaskManager, ExecutionTaskManager>();

@@ -65,7 +65,7 @@ namespace Renlaza.Agent.Update.Client.StoredInstaller.Infraestructure
                     storedInstaller = (Models.StoredInstallers)updateStoredInstaller;
                 }
 
-                dbContext.StoredInstallers!.AddOrUpdate(storedInstaller);
+                dbContext.StoredInstallers.AddOrUpdate(storedInstaller);
                 await dbContext.SaveChangesAsync();
             }
             catch (Exception ex)
